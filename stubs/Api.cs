@@ -1,9 +1,7 @@
-// Stand-in for the CAD program's and its steel add-on's .NET APIs: only the types and members that
-// the plug-in and the host call, written for this project; not their code. It saves plain text, not DWG.
+// A stand-in for the CAD program's and steel add-on's APIs, not their code: what the plug-in and host call.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using Autodesk.AdvanceSteel.DatabaseAccess;
 using Autodesk.AutoCAD.ApplicationServices;
@@ -14,21 +12,21 @@ namespace Autodesk.AdvanceSteel.Runtime
 {
     public class CommandClassAttribute : Attribute
     {
-        public Type Type { get; }
+        public readonly Type Type;
         public CommandClassAttribute(Type type) { Type = type; }
     }
     public class ExtensionApplicationAttribute : Attribute
     {
-        public Type Type { get; }
+        public readonly Type Type;
         public ExtensionApplicationAttribute(Type type) { Type = type; }
     }
     public class CommandMethodAttribute : Attribute
     {
-        public string GlobalName { get; }
+        public readonly string GlobalName;
         public CommandMethodAttribute(string group, string globalName, string localName, CommandFlags flags) { GlobalName = globalName; }
     }
     [Flags]
-    public enum CommandFlags { Modal = 0, UsePickSet = 1, Redraw = 2 }
+    public enum CommandFlags { Modal, UsePickSet, Redraw }
     public interface IExtensionApplication
     {
         void Initialize();
@@ -40,13 +38,8 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
     public static class DocumentManager
     {
         static bool locked;
-        // A lock left behind by a command makes the next command fail.
-        public static void LockCurrentDocument()
-        {
-            if (locked)
-                throw new InvalidOperationException("The document is still locked.");
-            locked = true;
-        }
+        // A lock that a command leaves behind fails the next command.
+        public static void LockCurrentDocument() => locked = locked ? throw new InvalidOperationException("The document is still locked.") : true;
         public static void UnlockCurrentDocument() => locked = false;
     }
 }
@@ -102,7 +95,7 @@ namespace Autodesk.AdvanceSteel.CADAccess
     {
         // The steel objects, by the id pointer of the drawing entity each stands behind.
         internal static readonly Dictionary<IntPtr, FilerObject> Objects = new Dictionary<IntPtr, FilerObject>();
-        // Each steel object stands behind one entity here, so it keeps that entity's link id.
+        // A steel object keeps the link id of the one entity it stands behind.
         public static LinkId GetFilerObjectId(LinkId id, bool openErased) => id;
         public static FilerObject Open(LinkId id) => Objects.TryGetValue(id.Pointer, out FilerObject o) ? o : null;
     }
@@ -168,11 +161,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class Database : IDisposable
     {
         readonly BlockTableRecord modelSpace = new BlockTableRecord();
-        public ObjectId BlockTableId { get; }
+        public readonly ObjectId BlockTableId;
         public TransactionManager TransactionManager { get; } = new TransactionManager();
-        // The default tables are always built: model space is all that is drawn here.
+        // The default tables are always built.
         public Database(bool buildDefaultDrawing, bool noDocument) { BlockTableId = new BlockTable(modelSpace).ObjectId; }
-        public void SaveAs(string fileName, DwgVersion version) => File.WriteAllLines(fileName, modelSpace.Lines.Select(l => l.ToString()));
+        public void SaveAs(string fileName, DwgVersion version) => File.WriteAllLines(fileName, modelSpace.Lines.ConvertAll(l => l.ToString()));
         public void Dispose() { }
     }
 }
@@ -181,23 +174,20 @@ namespace Autodesk.AutoCAD.EditorInput
     public enum PromptStatus { Error, OK }
     public class SelectionSet
     {
-        readonly ObjectId[] ids;
-        internal SelectionSet(ObjectId[] ids) { this.ids = ids; }
-        public ObjectId[] GetObjectIds() => ids;
+        internal ObjectId[] Ids = new ObjectId[0];
+        public ObjectId[] GetObjectIds() => Ids;
     }
     public class PromptSelectionResult
     {
-        public PromptStatus Status { get; internal set; }
-        public SelectionSet Value { get; internal set; }
+        public PromptStatus Status;
+        public SelectionSet Value;
     }
     public class Editor
     {
         // The objects selected before a command starts, which UsePickSet commands take.
-        internal ObjectId[] PickSet = new ObjectId[0];
+        internal readonly SelectionSet PickSet = new SelectionSet();
         public void WriteMessage(string message) => Console.Write(message);
-        public PromptSelectionResult GetSelection() => PickSet.Length > 0
-            ? new PromptSelectionResult { Status = PromptStatus.OK, Value = new SelectionSet(PickSet) }
-            : new PromptSelectionResult { Status = PromptStatus.Error };
+        public PromptSelectionResult GetSelection() => new PromptSelectionResult { Status = PickSet.Ids.Length > 0 ? PromptStatus.OK : PromptStatus.Error, Value = PickSet };
     }
 }
 namespace Autodesk.AutoCAD.ApplicationServices
@@ -222,18 +212,14 @@ namespace Autodesk.AutoCAD.Windows
 {
     public class SaveFileDialog
     {
-        public enum SaveFileDialogFlags { NoUrls = 1 }
-        readonly string title, defaultName;
+        public enum SaveFileDialogFlags { NoUrls }
+        readonly string prompt;
         public string Filename { get; private set; }
-        public SaveFileDialog(string title, string defaultName, string extension, string dialogName, SaveFileDialogFlags flags)
-        {
-            this.title = title;
-            this.defaultName = defaultName;
-        }
+        public SaveFileDialog(string title, string defaultName, string extension, string dialogName, SaveFileDialogFlags flags) { prompt = "\n" + title + " <" + defaultName + ">: "; }
         // Asks on the command line; an empty answer or the end of input cancels.
         public DialogResult ShowDialog()
         {
-            Console.Write("\n" + title + " <" + defaultName + ">: ");
+            Console.Write(prompt);
             Filename = Console.ReadLine();
             return string.IsNullOrEmpty(Filename) ? DialogResult.Cancel : DialogResult.OK;
         }

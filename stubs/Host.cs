@@ -1,12 +1,9 @@
-// Stand-in for the CAD program that loads the plug-in: it reads a plain-text drawing, loads the
-// plug-in as the program would and runs the commands typed on standard input.
+// A stand-in for the CAD program: it loads a plain-text drawing and the plug-in, and runs typed commands.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.DatabaseAccess;
 using Autodesk.AdvanceSteel.Modelling;
@@ -18,10 +15,9 @@ using AsPoint3d = Autodesk.AdvanceSteel.Geometry.Point3d;
 
 public static class Host
 {
-    // Usage: Host.exe PLUGIN.dll DRAWING.txt
     public static void Main(string[] args)
     {
-        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         var document = new Document();
         Application.DocumentManager.MdiActiveDocument = document;
 
@@ -42,7 +38,7 @@ public static class Host
                 DatabaseManager.Objects[entity.Pointer] = new FilerObject(FilerObject.eObjectType.kPlate);
         }
         // Everything is preselected, so UsePickSet commands take the whole drawing.
-        document.Editor.PickSet = pickSet.ToArray();
+        document.Editor.PickSet.Ids = pickSet.ToArray();
 
         Assembly plugin = Assembly.LoadFrom(args[0]);
         var application = (IExtensionApplication)Activator.CreateInstance(plugin.GetCustomAttribute<ExtensionApplicationAttribute>().Type);
