@@ -126,27 +126,27 @@ namespace AsExportAxis
 
                 // The new database has no link to the open drawing; true, true builds the default
                 // tables, so the model space block used below exists.
-                Database outDb = new Database(true, true);
-
-                using (ACTransaction trans = outDb.TransactionManager.StartTransaction())
+                using (Database outDb = new Database(true, true))
                 {
-                    BlockTable outBt = trans.GetObject(outDb.BlockTableId, OpenMode.ForRead) as BlockTable;
-                    BlockTableRecord outBtr = trans.GetObject(outBt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-
-                    foreach (Line line in lines)
+                    using (ACTransaction trans = outDb.TransactionManager.StartTransaction())
                     {
-                        // Each Line was created without a database and joins outDb here; a line
-                        // can belong to only one database, so the list cannot be exported twice.
-                        outBtr.AppendEntity(line);
-                        trans.AddNewlyCreatedDBObject(line, true);
-                    }
+                        BlockTable outBt = trans.GetObject(outDb.BlockTableId, OpenMode.ForRead) as BlockTable;
+                        BlockTableRecord outBtr = trans.GetObject(outBt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
-                    trans.Commit();
+                        foreach (Line line in lines)
+                        {
+                            // Each Line was created without a database and joins outDb here; a line
+                            // can belong to only one database, so the list cannot be exported twice.
+                            outBtr.AppendEntity(line);
+                            trans.AddNewlyCreatedDBObject(line, true);
+                        }
+
+                        trans.Commit();
+                    }
+                    // SaveAs runs after the transaction commits, so the appended lines are part of the
+                    // saved file.
+                    outDb.SaveAs(saveFileDialog.Filename, DwgVersion.Current);
                 }
-                // SaveAs runs after the transaction commits, so the appended lines are part of the
-                // saved file.
-                outDb.SaveAs(saveFileDialog.Filename, DwgVersion.Current);
-                outDb.Dispose();
             }
         }
     }
