@@ -34,7 +34,7 @@ namespace AsExportAxis
         [CommandMethod("XEN_GROUP", "XEN_EXPORTASLINES", "XEN_EXPORTASLINES", CommandFlags.Modal | CommandFlags.UsePickSet | CommandFlags.Redraw)]
         public void ExportAsLines()
         { 
-            Autodesk.AutoCAD.ApplicationServices.Document document = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document document = Application.DocumentManager.MdiActiveDocument;
             Editor editor = document.Editor;
             DocumentManager.LockCurrentDocument();
             ASTransaction transaction = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction();
@@ -61,9 +61,9 @@ namespace AsExportAxis
         {
             List<Line> lines = new List<Line>();
             StraightBeam beam = null;
-            Editor editor = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
+            Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
             PromptSelectionResult result = editor.GetSelection();
-            if (result.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK)
+            if (result.Status == PromptStatus.OK)
             {
                 SelectionSet set = result.Value;
                 AcDbObjectId[] entities = set.GetObjectIds();
@@ -121,7 +121,7 @@ namespace AsExportAxis
             var result = saveFileDialog.ShowDialog();
             if (result == System.Windows.Forms.DialogResult.OK)
             {
-                Editor editor = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
+                Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
                 editor.WriteMessage("\nSaving lines to:" + saveFileDialog.Filename);
 
                 // The new database has no link to the open drawing; true, true builds the default
